@@ -24,6 +24,7 @@ public class l9_finish : MonoBehaviour
             if (!checkGameEndRequirements())
             {
                 MMGameEvent.Trigger("KillPlayer");
+                return;
             }
             completionFeedbacks.PlayFeedbacks();
             gameOver = true;
