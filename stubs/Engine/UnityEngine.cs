@@ -129,7 +129,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
@@ -177,15 +176,13 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         readonly Task task;
         internal AsyncOperation(Task task) => this.task = task;
