@@ -25,6 +25,7 @@ public class AntiCheatTests : LevelTest
         {
             process.Kill();
             process.WaitForExit();
+            File.Delete(tool);
         }
     }
 
