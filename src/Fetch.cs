@@ -32,6 +32,7 @@ public class Fetch : MonoBehaviour
     }
     IEnumerator FetchSecret(string levelSecret)
     {
+        encValue = "";
         UnityWebRequest request = UnityWebRequest.Get(serverUrl);
 
         // The level secret is sent as a bearer token on each request.
@@ -43,8 +44,7 @@ public class Fetch : MonoBehaviour
         {
             string serverResponse = request.downloadHandler.text;
             Debug.Log("Secret fetched");
-            // Stored in a field so GetFlag can read it after the awaited coroutine ends, and it
-            // keeps the last successful value.
+            // Stored in a field so GetFlag can read it after the awaited coroutine ends.
             encValue = serverResponse;
         }
         else

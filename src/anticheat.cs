@@ -35,13 +35,14 @@ public class anticheat : MonoBehaviour
 
     void Update()
     {
-        // Checked every frame, so each detected frame starts another delayed quit coroutine and
-        // plays the feedback again.
+        // Checked every frame until a detection disables this component; the quit coroutine
+        // still runs.
         if (Debugger.IsAttached)
         {
             Debug.LogError("Debugger detected! Exiting game.");
             cheatingFeedback.PlayFeedbacks();
             StartCoroutine(DelayExit());
+            enabled = false;
         }
         
         // Verify integrity
@@ -50,6 +51,7 @@ public class anticheat : MonoBehaviour
             Debug.LogError("Code integrity check failed! Possible tampering detected.");
             cheatingFeedback.PlayFeedbacks();
             StartCoroutine(DelayExit());
+            enabled = false;
         }
     }
 

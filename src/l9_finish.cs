@@ -3,7 +3,7 @@ using MoreMountains.InventoryEngine;
 using MoreMountains.Tools;
 using UnityEngine;
 
-public class l9_finish : MonoBehaviour
+public class l9_finish : MonoBehaviour, MMEventListener<MMGameEvent>
 {
     [SerializeField] private Inventory playerInventory;
     private int spawnedCoins;
@@ -34,8 +34,26 @@ public class l9_finish : MonoBehaviour
 
     private void Start()
     {
-        // Counted at start, so coins inactive at this point are not found by the tag search.
+        // Coins still inactive here are not found by the tag search; they are counted again when
+        // the run starts.
         spawnedCoins = GameObject.FindGameObjectsWithTag("Coin").Length;
+    }
+
+    private void OnEnable()
+    {
+        this.MMEventStartListening<MMGameEvent>();
+    }
+
+    private void OnDisable()
+    {
+        this.MMEventStopListening<MMGameEvent>();
+    }
+
+    public void OnMMEvent(MMGameEvent eventType)
+    {
+        // l9_timer enables the coins before it raises "TimerStart", so all of them are counted.
+        if (eventType.EventName == "TimerStart")
+            spawnedCoins = GameObject.FindGameObjectsWithTag("Coin").Length;
     }
 
     private bool checkGameEndRequirements()

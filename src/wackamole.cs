@@ -30,6 +30,8 @@ public class wackamole : MonoBehaviour, MMEventListener<MMGameEvent>
     {
         gameActive = true;
         timer = gameTime;
+        killCount = 0;
+        spawnCount = 0;
         
         StartCoroutine(SpawnMoles());
     }

@@ -79,9 +79,11 @@ public class RoundTests : LevelTest
     }
 
     [Fact]
-    public void RaceWithACoinLeftKillsAndGrantsNothing()
+    public void RaceWithCoinsLeftKillsAndGrantsNothing()
     {
         BuildRace();
+        Engine.Trigger(raceGoal, player);
+        Assert.Equal(0, Spawned("SpeedFlag"));
         PickCoins(1);
         Engine.Trigger(raceGoal, player);
         Assert.True(Dead(playerHealth));
@@ -115,7 +117,7 @@ public class RoundTests : LevelTest
     }
 
     [Fact]
-    public void MoleMissedKillsThePlayerAndReentryDoesNotRestart()
+    public void MoleMissedKillsThePlayerAndTheNextRoundCountsAfresh()
     {
         BuildMoles();
         Engine.Run(1f);
@@ -125,5 +127,9 @@ public class RoundTests : LevelTest
         Assert.True(shooting.IsPlaying);
         Assert.True(Dead(playerHealth));
         Assert.Equal(0, Spawned("MoleFlag"));
+        Engine.Trigger(moleArea, player);
+        MMGameEvent.Trigger("MoleKill");
+        Engine.Run(5.1f);
+        Assert.Equal(1, Spawned("MoleFlag"));
     }
 }

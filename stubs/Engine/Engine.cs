@@ -41,7 +41,7 @@ namespace UnityEngine
                 if (behaviour.gameObject.activeSelf && started.Add(behaviour))
                     Send(behaviour, "Start");
             foreach (var behaviour in behaviours)
-                if (behaviour.gameObject.activeSelf)
+                if (behaviour.gameObject.activeSelf && behaviour.enabled)
                     Send(behaviour, "Update");
             foreach (var routine in routines.ToArray())
                 if (routines.Contains(routine))

@@ -144,6 +144,9 @@ namespace UnityEngine
 
     public class MonoBehaviour : Component
     {
+        /// <summary>A disabled behaviour gets no Update; its coroutines go on.</summary>
+        public bool enabled = true;
+
         public void StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 
         public void StopAllCoroutines() => Engine.StopRoutines(this);
