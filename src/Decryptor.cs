@@ -40,14 +40,14 @@ public class Decryptor : MonoBehaviour, MMEventListener<MMInventoryEvent>
         if(playerInventory.InventoryContains(item.ItemID).Count <= 0)
             return;
         int itemIndex = playerInventory.InventoryContains(item.ItemID)[0];
-        var secondItem = playerInventory.Content[itemIndex];
+        var storedItem = playerInventory.Content[itemIndex];
         // Skips text already holding the flag prefix so a second select does not decrypt twice.
-        if(secondItem.Description.Contains("GHCTF{")) // Decrypted already!
+        if(storedItem.Description.Contains("GHCTF{")) // Decrypted already!
             return;
         
         // The key is the rotation quaternion's string form, so any change to that rotation or its
         // formatting gives different output.
-        secondItem.Description = Encryption.Base64Decode(encryptedDescription,transform.localRotation.ToString());
+        storedItem.Description = Encryption.Base64Decode(encryptedDescription,transform.localRotation.ToString());
     }
 
     private void OnEnable()
