@@ -42,10 +42,9 @@ public class Fetch : MonoBehaviour
 
         if (request.result == UnityWebRequest.Result.Success)
         {
-            string serverResponse = request.downloadHandler.text;
             Debug.Log("Secret fetched");
             // Stored in a field so GetFlag can read it after the awaited coroutine ends.
-            encValue = serverResponse;
+            encValue = request.downloadHandler.text;
         }
         else
         {
