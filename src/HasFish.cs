@@ -37,9 +37,9 @@ public class HasFish : MonoBehaviour
                 }
 
                 // Warnings are shown only after the flag has been granted.
-                foreach (var warnings in antiCheatWarnings)
+                foreach (var warning in antiCheatWarnings)
                 {
-                    warnings.SetActive(true);
+                    warning.SetActive(true);
                 }
             }
             else

@@ -18,9 +18,9 @@ public class l9_timer : MonoBehaviour, MMEventListener<MMGameEvent>
     {
         if (other.CompareTag("Player"))
         {
-            foreach (var c in Coins)
+            foreach (var coin in Coins)
             {
-                c.SetActive(true);
+                coin.SetActive(true);
             }
 
             playerHealth = other.GetComponent<Health>();
