@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class JobTests : LevelTest
+public class LevelScriptTests : LevelTest
 {
     Decryptor NewDecryptor(float yAngle)
     {
